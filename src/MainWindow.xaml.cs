@@ -49,12 +49,12 @@ namespace dalnoNex
             string programFilesPath = userProfile + @"\REAPER\UserPlugins\";
 
             // Delete old plugin
-            reaperX64Path = systemDrive + @"\Program Files\REAPER (x64)\Plugins\" + pluginNamex64;
+            string oldPluginPath = systemDrive + @"\Program Files\REAPER (x64)\Plugins\" + pluginNamex64;
             // Delete failures are swallowed so the copy below still runs.
             try
             {
-                if (File.Exists(reaperX64Path))
-                    File.Delete(reaperX64Path);
+                if (File.Exists(oldPluginPath))
+                    File.Delete(oldPluginPath);
             }
             catch { }
 
@@ -73,8 +73,10 @@ namespace dalnoNex
             {
                 if (reaperX64Path == "")
                     reaperX64Path = reaperTempPath;
-                // The plugin is copied into the roaming AppData REAPER\UserPlugins folder,
-                // overwriting any earlier copy.
+                // The plugin is copied into the Plugins folder of a browsed REAPER folder, else into
+                // the roaming AppData REAPER\UserPlugins folder, overwriting any earlier copy.
+                if (reaperTempPath != "")
+                    programFilesPath = reaperX64Path + @"\Plugins\";
                 File.Copy(pluginX64Path, programFilesPath + pluginNamex64, true);
                 btnx64Browse.Visibility = Visibility.Hidden;
                 textBlockSuccess.Visibility = Visibility.Visible;
