@@ -45,8 +45,8 @@ namespace dalnoNex
             // Check for x64
             string pluginNamex64 = "reaper_elvezoRPI.dll";
 
-            string userProfile = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
-            string programFilesPath = userProfile + @"\REAPER\UserPlugins\";
+            string appDataPath = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
+            string pluginFolderPath = appDataPath + @"\REAPER\UserPlugins\";
 
             // Delete old plugin
             string oldPluginPath = systemDrive + @"\Program Files\REAPER (x64)\Plugins\" + pluginNamex64;
@@ -76,8 +76,8 @@ namespace dalnoNex
                 // The plugin is copied into the Plugins folder of a browsed REAPER folder, else into
                 // the roaming AppData REAPER\UserPlugins folder, overwriting any earlier copy.
                 if (reaperTempPath != "")
-                    programFilesPath = reaperX64Path + @"\Plugins\";
-                File.Copy(pluginX64Path, programFilesPath + pluginNamex64, true);
+                    pluginFolderPath = reaperX64Path + @"\Plugins\";
+                File.Copy(pluginX64Path, pluginFolderPath + pluginNamex64, true);
                 btnx64Browse.Visibility = Visibility.Hidden;
                 textBlockSuccess.Visibility = Visibility.Visible;
                 SystemSounds.Beep.Play();
